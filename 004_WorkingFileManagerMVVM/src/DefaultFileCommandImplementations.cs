@@ -33,7 +33,7 @@ namespace WorkingFileManager.MVVM
             // Rebuilds the recent-files menu whenever the list changes. The handler captures this
             // instance, so the recent-files collection keeps it alive. The string must match the
             // property name, which the DEBUG-only check enforces.
-            _workingFileOwner.GetWorkingFileState().RecentFiles.CollectionChanged += (s, e) => NotifyPropertyChanged("RecentFileMenuItemViewModels");
+            ((System.Collections.Specialized.INotifyCollectionChanged)_workingFileOwner.GetWorkingFileState().RecentFiles).CollectionChanged += (s, e) => NotifyPropertyChanged("RecentFileMenuItemViewModels");
             
         }
 
