@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Linq;
+using System.Xml.Linq;
 
 namespace TalneRen.Cards
 {
@@ -190,6 +192,136 @@ namespace TalneRen.Cards
 		{
 			this._cardFilters.Remove(filter);
 			this.MarkDirty();
+		}
+		#endregion
+
+		#region Saving and Loading
+		/// <summary>
+		/// Writes the templates, the cards and the filters into one Deck element; the deck is clean
+		/// afterwards.
+		/// </summary>
+		public void Save(string path)
+		{
+			XElement root = new XElement("Deck");
+
+			foreach (var template in this._componentTemplates)
+			{
+				root.Add(template.GetXML());
+			}
+			foreach (var card in this._cards)
+			{
+				root.Add(card.GetXML());
+			}
+			foreach (var filter in this._cardFilters)
+			{
+				root.Add(filter.GetXML());
+			}
+
+			new XDocument(root).Save(path);
+			this.IsDirty = false;
+		}
+
+		/// <summary>
+		/// Reads a deck written by Save. The components and filter terms find their templates by
+		/// title, so a title that no template has throws ComponentNotFoundException.
+		/// </summary>
+		public static Deck Load(string path)
+		{
+			var deck = new Deck();
+			XElement root = XDocument.Load(path).Root;
+
+			foreach (var templateElement in root.Elements("Template"))
+			{
+				ComponentTemplate template = NewComponentTemplate((string)templateElement.Attribute("Type"), (string)templateElement.Attribute("Title"));
+				deck.AddComponentTemplate(template, (string)templateElement.Attribute("Side"));
+				template._Properties = ReadProperties(templateElement.Element("TemplateProperties"));
+
+				foreach (var choiceElement in templateElement.Elements("Choice"))
+				{
+					((CTChoice)template).AddChoice((string)choiceElement.Attribute("Text"));
+				}
+			}
+
+			foreach (var cardElement in root.Elements("Card"))
+			{
+				var card = deck.NewCard();
+				foreach (var componentElement in cardElement.Elements("Component"))
+				{
+					// NewCard gave the component one empty item; the saved items replace it.
+					var component = card[(string)componentElement.Attribute("Template")];
+					component.ClearItems();
+					foreach (var itemElement in componentElement.Elements("Item"))
+					{
+						component.AddItem().ItemValue = (string)itemElement.Attribute("Value");
+					}
+				}
+				card._Properties = ReadProperties(cardElement.Element("CardProperties"));
+			}
+
+			foreach (var filterElement in root.Elements("Filter"))
+			{
+				var filter = new CardFilter();
+				deck.AddCardFilter(filter);
+				filter.Title = (string)filterElement.Attribute("Title");
+				filter.IsActive = bool.Parse((string)filterElement.Attribute("IsActive"));
+
+				foreach (var termElement in filterElement.Elements("Term"))
+				{
+					filter.AddFilterTerm(new FilterTerm()
+					{
+						ComponentTemplate = deck.FindComponentTemplate((string)termElement.Attribute("ComponentTemplate")),
+						Operation = FilterTerm.FilterOperationFromFriendlyString((string)termElement.Attribute("Operation")),
+						Key = (string)termElement.Attribute("Key"),
+					});
+				}
+			}
+
+			deck.IsDirty = false;
+			return deck;
+		}
+
+		private static ComponentTemplate NewComponentTemplate(string type, string title)
+		{
+			switch (type)
+			{
+				case "TextData":
+					return new CTTextData(title);
+				case "Tags":
+					return new CTMultichoice(title);
+				case "Check":
+					return new CTCheck(title);
+				case "Choice":
+					return new CTChoice(title);
+				case "Date":
+					return new CTDate(title);
+				case "ToDo":
+					return new CTToDo(title);
+				case "Image":
+					return new CTImage(title);
+				case "Attachment":
+					return new CTAttachment(title);
+				default:
+					throw new Exception("Unknown component template type '" + type + "'.");
+			}
+		}
+
+		/// <summary>
+		/// Reads the TemplateProperties or CardProperties element written by
+		/// GetPropertiesDictionaryXML, turning each value back into the type it names.
+		/// </summary>
+		private static Dictionary<string, object> ReadProperties(XElement propertiesElement)
+		{
+			var properties = new Dictionary<string, object>();
+			if (propertiesElement == null)
+				return properties;
+
+			foreach (var propertyElement in propertiesElement.Elements())
+			{
+				var type = Type.GetType((string)propertyElement.Attribute("Type"), true);
+				properties[(string)propertyElement.Attribute("Name")] =
+					TypeDescriptor.GetConverter(type).ConvertFromString((string)propertyElement.Attribute("Value"));
+			}
+			return properties;
 		}
 		#endregion
 	}
