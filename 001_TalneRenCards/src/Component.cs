@@ -429,7 +429,15 @@ namespace TalneRen.Cards
 
         public override bool PassesFilterTerm(FilterTerm.FilterOperation operation, string key)
         {
-            return false;
+            switch (operation)
+            {
+                case FilterTerm.FilterOperation.IsChecked:
+                    return Checked;
+                case FilterTerm.FilterOperation.IsNotChecked:
+                    return !Checked;
+                default:
+                    throw new UnsupportedFilterOperationException("Component does not support the given filter operation.");
+            }
         }
 
         public override string ItemValue
@@ -525,8 +533,7 @@ namespace TalneRen.Cards
         }
 
         /// <summary>
-        /// Index 0 does nothing. These reorders and the renames and removals below do not mark the
-        /// deck dirty, unlike adding a choice.
+        /// Index 0 does nothing.
         /// </summary>
         public void MoveChoiceUp(int index)
         {
@@ -544,6 +551,8 @@ namespace TalneRen.Cards
             {
                 ChoicesSwapped(this, new ChoicesSwappedEventArgs() { IndexA = index, IndexB = index - 1 });
             }
+
+            MarkDeckDirty();
         }
 
         public void MoveChoiceDown(int index)
@@ -562,6 +571,8 @@ namespace TalneRen.Cards
             {
                 ChoicesSwapped(this, new ChoicesSwappedEventArgs() { IndexA = index, IndexB = index + 1 });
             }
+
+            MarkDeckDirty();
         }
 
         public void RenameChoice(int index, string newName)
@@ -573,6 +584,8 @@ namespace TalneRen.Cards
             {
                 ChoiceRenamed(this, new ChoiceRenamedEventArgs() { OldName = oldName, NewName = newName, Position = index });
             }
+
+            MarkDeckDirty();
         }
 
         /// <summary>
@@ -587,6 +600,8 @@ namespace TalneRen.Cards
             {
                 ChoiceRemoved(this, new ChoiceRemovedEventArgs() { Index = index });
             }
+
+            MarkDeckDirty();
         }
 
         public override System.Collections.ObjectModel.ReadOnlyCollection<FilterTerm.FilterOperation> AvailableOperations
@@ -740,8 +755,7 @@ namespace TalneRen.Cards
         {
             get
             {
-                // These six operations are offered here, but DateItem.PassesFilterTerm returns
-                // false for all of them.
+                // DateItem.PassesFilterTerm compares by day for these six operations.
                 return new System.Collections.ObjectModel.ReadOnlyCollection<FilterTerm.FilterOperation>(new FilterTerm.FilterOperation[] { FilterTerm.FilterOperation.Equals,
                     FilterTerm.FilterOperation.NotEquals,
                     FilterTerm.FilterOperation.GreaterThan,
@@ -782,9 +796,33 @@ namespace TalneRen.Cards
             }
         }
 
+        /// <summary>
+        /// Compares by day, with the key read as a date of the current culture, as DisplayValue
+        /// shows it. An item with no date, or a key that is not a date, passes none of the six.
+        /// </summary>
         public override bool PassesFilterTerm(FilterTerm.FilterOperation operation, string key)
         {
-            return false;
+            DateTime keyDate;
+            bool comparable = DateTime.TryParse(key, out keyDate) && SelectedDate != null;
+            int comparison = comparable ? SelectedDate.Value.Date.CompareTo(keyDate.Date) : 0;
+
+            switch (operation)
+            {
+                case FilterTerm.FilterOperation.Equals:
+                    return comparable && comparison == 0;
+                case FilterTerm.FilterOperation.NotEquals:
+                    return comparable && comparison != 0;
+                case FilterTerm.FilterOperation.GreaterThan:
+                    return comparable && comparison > 0;
+                case FilterTerm.FilterOperation.LessThan:
+                    return comparable && comparison < 0;
+                case FilterTerm.FilterOperation.GreaterThanOrEquals:
+                    return comparable && comparison >= 0;
+                case FilterTerm.FilterOperation.LessThanOrEquals:
+                    return comparable && comparison <= 0;
+                default:
+                    throw new UnsupportedFilterOperationException("Component does not support the given filter operation.");
+            }
         }
 
         // Encodes the DateTime as a string of an integer.

@@ -81,10 +81,10 @@ namespace TalneRen.Cards
             {
                 _tags.Clear();
                 // Split on unescaped commas with backslash as escape, the inverse of the getter.
-                // Unlike AddTag, this setter neither marks the deck dirty nor raises the change
-                // event.
                 string[] tags = Strings.SmartSplit(value, ',', '\\', true);
                 _tags.AddRange(tags);
+                MarkDeckDirty();
+                FireItemValueChanged();
             }
         }
 

@@ -73,8 +73,8 @@ namespace TalneRen.Cards
 		{
 			switch (operation)
 			{
-				// Comparison ignores case. IsChecked, IsNotChecked and any other operation reach
-				// the default case and throw.
+				// Comparison ignores case. Any operation not listed reaches the default case and
+				// throws.
 				case FilterTerm.FilterOperation.Equals:
 					return Text.JXEqualsIgnoreCase(key);
 				case FilterTerm.FilterOperation.NotEquals:
@@ -83,6 +83,10 @@ namespace TalneRen.Cards
 					return Text.JXContainsIgnoreCase(key);
 				case FilterTerm.FilterOperation.NotContains:
 					return !Text.JXContainsIgnoreCase(key);
+				case FilterTerm.FilterOperation.IsChecked:
+					return Checked;
+				case FilterTerm.FilterOperation.IsNotChecked:
+					return !Checked;
 				default:
 					throw new UnsupportedFilterOperationException("Component does not support the given filter operation.");
 			}

@@ -26,9 +26,11 @@ namespace WorkingFileManager
                     case MessageBoxResult.No:
                         break;
                     case MessageBoxResult.Yes:
-                        // The result is ignored here: if the save dialog is dismissed, the open
-                        // still goes ahead with changes unsaved.
-                        SaveToCurrentFileOrChoose(openParams.saveFileInfo, parentWindow);
+                        // A dismissed save dialog stops the open, so unsaved changes are kept.
+                        if (!SaveToCurrentFileOrChoose(openParams.saveFileInfo, parentWindow))
+                        {
+                            return;
+                        }
                         break;
                     default:
                         throw new Exception();
@@ -64,9 +66,11 @@ namespace WorkingFileManager
                     case MessageBoxResult.No:
                         break;
                     case MessageBoxResult.Yes:
-                        // As with open, a dismissed save dialog still lets the new file replace
-                        // the current one.
-                        SaveToCurrentFileOrChoose(newParams.saveFileInfo, parentWindow);
+                        // As with open, a dismissed save dialog stops the new file.
+                        if (!SaveToCurrentFileOrChoose(newParams.saveFileInfo, parentWindow))
+                        {
+                            return;
+                        }
                         break;
                     default:
                         throw new Exception();
@@ -90,8 +94,11 @@ namespace WorkingFileManager
                     case MessageBoxResult.No:
                         break;
                     case MessageBoxResult.Yes:
-                        // A dismissed save dialog does not stop the recent file from opening.
-                        SaveToCurrentFileOrChoose(orfParams.saveFileInfo, parentWindow);
+                        // A dismissed save dialog stops the recent file from opening.
+                        if (!SaveToCurrentFileOrChoose(orfParams.saveFileInfo, parentWindow))
+                        {
+                            return;
+                        }
                         break;
                     default:
                         throw new Exception();
@@ -148,8 +155,8 @@ namespace WorkingFileManager
                         break;
 
                     case MessageBoxResult.Yes:
-                        // Unlike the other handlers, exit is abandoned when the save dialog is
-                        // dismissed, so unsaved work is not lost on shutdown.
+                        // Exit is abandoned when the save dialog is dismissed, so unsaved work is
+                        // not lost on shutdown.
                         if (!SaveToCurrentFileOrChoose(exitParams.saveFileInfo, parentWindow))
                         {
                             return;
