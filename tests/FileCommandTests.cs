@@ -34,29 +34,29 @@ namespace Tests
 			Messenger.Default.Unregister(this);
 		}
 
-		public void CoreSaveFile(string path)
+		void IWorkingFileOwner.CoreSaveFile(string path)
 		{
 			this._calls.Add("save " + path);
 			this._state.ReportPerformedFileEvent(WorkingFileState.PerformedFileEvents.Save, path);
 		}
 
-		public void CoreOpenFile(string path)
+		void IWorkingFileOwner.CoreOpenFile(string path)
 		{
 			this._calls.Add("open " + path);
 			this._state.ReportPerformedFileEvent(WorkingFileState.PerformedFileEvents.Open, path);
 		}
 
-		public void CoreNewFile()
+		void IWorkingFileOwner.CoreNewFile()
 		{
 			this._calls.Add("new");
 			this._state.ReportPerformedFileEvent(WorkingFileState.PerformedFileEvents.New, null);
 		}
 
-		public WorkingFileState GetWorkingFileState() { return this._state; }
-		public string GetInitialDirectory(FileActionTypes fileActionType) { return "/decks"; }
-		public string GetFilter(FileActionTypes fileActionType) { return "Decks|*.xml"; }
-		public string GetWindowText(FileActionTypes fileActionType) { return "Save changes?"; }
-		public string GetWindowTitle(FileActionTypes fileActionType) { return fileActionType.ToString(); }
+		WorkingFileState IWorkingFileOwner.GetWorkingFileState() { return this._state; }
+		string IWorkingFileOwner.GetInitialDirectory(FileActionTypes fileActionType) { return "/decks"; }
+		string IWorkingFileOwner.GetFilter(FileActionTypes fileActionType) { return "Decks|*.xml"; }
+		string IWorkingFileOwner.GetWindowText(FileActionTypes fileActionType) { return "Save changes?"; }
+		string IWorkingFileOwner.GetWindowTitle(FileActionTypes fileActionType) { return fileActionType.ToString(); }
 
 		[Fact]
 		public void SaveWithoutAWorkingFileAsksForAPathThenSavesThroughTheOwner()
