@@ -61,14 +61,14 @@ namespace Tests
 
 			for (int i = 0; i < 5; i++)
 			{
-				Files.MaintainBackupSet(backups, true, Path.Combine(this._folder, "deck.xml"), 3,
+				Files.MaintainBackupSet(backups, true, Path.Combine(this._folder, "deck (2).xml"), 3,
 					file => File.WriteAllText(file.FullName, "backup"),
 					file => written.Add(file.Name),
 					(message, ex) => Assert.Fail(message));
 			}
 
-			Assert.Equal(new[] { "deck.xml.1.bak", "deck.xml.2.bak", "deck.xml.3.bak", "deck.xml.4.bak", "deck.xml.5.bak" }, written);
-			Assert.Equal(new[] { "deck.xml.3.bak", "deck.xml.4.bak", "deck.xml.5.bak" },
+			Assert.Equal(new[] { "deck (2).xml.1.bak", "deck (2).xml.2.bak", "deck (2).xml.3.bak", "deck (2).xml.4.bak", "deck (2).xml.5.bak" }, written);
+			Assert.Equal(new[] { "deck (2).xml.3.bak", "deck (2).xml.4.bak", "deck (2).xml.5.bak" },
 				Directory.GetFiles(backups).Select(Path.GetFileName).OrderBy(n => n));
 		}
 

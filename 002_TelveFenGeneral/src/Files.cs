@@ -93,7 +93,7 @@ namespace TelveFen.General
             FileInfo[] backups = backupFolder.GetFiles(originalFileName + ".*.bak");
             List<ActualBackup> actualBackups = new List<ActualBackup>();
             Regex filenameRegex = new Regex(
-                "^" + originalFileName.Replace(".", "\\.") + 
+                "^" + Regex.Escape(originalFileName) + 
                 @"\.(\d+)\.bak$", 
                 RegexOptions.IgnoreCase);
             foreach (var backup in backups)
