@@ -21,6 +21,7 @@ namespace Tests
 			source["Tags"][0].ItemValue = "noun,animal";
 			source.SetProperty<int>("Score", 3);
 			existing["Word"][0].ItemValue = "Katze";
+			existing["Word"].AddItem().ItemValue = "cat";
 			var clipboard = new Clipboard();
 			int available = 0;
 			clipboard.CardsToPasteAvailabilityChanged += (s, e) => available = ((Clipboard.CardsToPasteAvailabilityChangedEventArgs)e).CardsAvailableToPaste;

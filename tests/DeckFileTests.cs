@@ -38,6 +38,8 @@ namespace Tests
 			choice.AddChoice("der");
 			choice.AddChoice("die");
 			text.SetProperty<int>("Width", 120);
+			text.SetProperty<string>("Hint", "noun first");
+			text.SetProperty<string>("Hint", null);
 
 			var first = deck.NewCard();
 			((TextDataItem)first["Word"][0]).Text = "Hund";
@@ -53,6 +55,8 @@ namespace Tests
 			first.SetProperty<bool>("Starred", true);
 			var second = deck.NewCard();
 			((TextDataItem)second["Word"][0]).Text = "Katze";
+			second.SetProperty<string>("Note", "cat");
+			second.SetProperty<string>("Note", null);
 
 			var filter = new CardFilter();
 			deck.AddCardFilter(filter);
@@ -75,6 +79,8 @@ namespace Tests
 			Assert.Equal(new[] { "noun, animal", "a1" }, ((MultichoiceItem)loaded.Cards[0]["Tags"][0]).Tags);
 			Assert.Equal("feed; walk", ((TodoItem)loaded.Cards[0]["Task"][0]).Text);
 			Assert.True(loaded.Cards[0].GetProperty<bool>("Starred"));
+			Assert.Null(loaded.Cards[1].GetProperty<string>("Note"));
+			Assert.Null(loaded.FindComponentTemplate("Word").GetProperty<string>("Hint"));
 
 			var loadedFilter = Assert.Single(loaded.AllCardFilters);
 			var term = Assert.Single(loadedFilter.FilterTerms);

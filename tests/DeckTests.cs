@@ -83,6 +83,11 @@ namespace Tests
 			Assert.Same(word, changed);
 			Assert.Equal(3, newValue);
 			Assert.Same(card[word], card["Term"]);
+
+			var draft = new CTTextData("Draft");
+			draft.SetProperty<int>("Width", 2);
+			deck.AddComponentTemplate(draft, "Back");
+			Assert.Equal(2, deck.FindComponentTemplate("Draft").GetProperty<int>("Width"));
 		}
 
 		[Fact]

@@ -225,10 +225,13 @@ namespace TalneRen.Cards
 		{
 			// Reads the old value before overwriting so the change event can carry both values.
 			T oldValue = this.GetProperty<T>(name);
-			this._Properties[name] = obj;
-			// A null obj throws NullReferenceException here, after it has already been stored.
+			// A null obj clears the property.
+			if (obj == null)
+				this._Properties.Remove(name);
+			else
+				this._Properties[name] = obj;
 			// Setting an equal value raises no event and leaves the deck clean.
-			if (!obj.Equals(oldValue))
+			if (!object.Equals(obj, oldValue))
 			{
 				this._deck.MarkDirty();
                 if (CardPropertyChanged != null)

@@ -103,7 +103,7 @@ namespace TalneRen.Cards
 			{
 				for (int i = 0; i < source[template].Items.Count; i++)
 				{
-					if (i != 0) // emulate Absorb
+					if (i >= c[template].Items.Count) // emulate Absorb
 						c[template].AddItem();
 					c[template].Items[i].ItemValue = source[template].Items[i].ItemValue;
 				}

@@ -101,11 +101,9 @@ namespace TalneRen.Cards
 				if (value != this._title)
 				{
 					// Check for title usage
-					if (this._deck == null)
-						return;
 					// Compared against every template in the deck, this one included, with a
 					// case-sensitive match.
-					if (this._deck.AllComponentTemplates.Where(ct => ct.Title == value).Any())
+					if (this._deck != null && this._deck.AllComponentTemplates.Where(ct => ct.Title == value).Any())
 						throw new TemplateTitleInUseException("ComponentTemplate title is already in use.");
 
 					this._title = value;
@@ -115,7 +113,8 @@ namespace TalneRen.Cards
 
 					// The title is set before the change is announced, so handlers read the new
 					// name.
-					this._deck.AlertComponentTemplateChanged(this);
+					if (this._deck != null)
+						this._deck.AlertComponentTemplateChanged(this);
 					this.MarkDeckDirty();
 				}
 			}
@@ -152,13 +151,16 @@ namespace TalneRen.Cards
 		public void SetProperty<T>(string name, object obj)
 		{
 			T oldValue = this.GetProperty<T>(name);
-			this._Properties[name] = obj;
-			// A null obj throws NullReferenceException here, after it has already been stored.
-			// With no deck set, the event call below throws too.
-			if (!obj.Equals(oldValue))
+			// A null obj clears the property.
+			if (obj == null)
+				this._Properties.Remove(name);
+			else
+				this._Properties[name] = obj;
+			if (!object.Equals(obj, oldValue))
 			{
 				this.MarkDeckDirty();
-				this._deck.FireComponentTemplatePropertyChangedEvent(this, name, oldValue, obj);
+				if (this._deck != null)
+					this._deck.FireComponentTemplatePropertyChangedEvent(this, name, oldValue, obj);
 			}
 		}
 

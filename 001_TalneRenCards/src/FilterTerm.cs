@@ -42,9 +42,8 @@ namespace TalneRen.Cards
 
         public override bool Equals(object obj)
         {
-            // The cast gives null when obj is not a FilterTerm, so comparing with null or with
-            // another type throws instead of returning false.
-            return ID == (obj as FilterTerm).ID;
+            var other = obj as FilterTerm;
+            return other != null && ID == other.ID;
         }
 
         /// <summary>
