@@ -33,11 +33,10 @@ namespace TalneRen.Cards
 		{
 			get
 			{
-				// There are six slots but slot 2 is never set, so it keeps the enum's default
-				// value.
 				var list = new FilterTerm.FilterOperation[6];
 				list[0] = FilterTerm.FilterOperation.Contains;
 				list[1] = FilterTerm.FilterOperation.NotContains;
+				list[2] = FilterTerm.FilterOperation.Equals;
 				list[3] = FilterTerm.FilterOperation.NotEquals;
 				list[4] = FilterTerm.FilterOperation.IsChecked;
 				list[5] = FilterTerm.FilterOperation.IsNotChecked;

@@ -259,9 +259,7 @@ namespace TalneRen.Cards
         {
             // Side and the cloned properties are copied, so the new template shares no property
             // dictionary with this one.
-            CTAttachment retVal = new CTAttachment(Title) { _Properties = CloneProperties(), Side = Side };
-
-            return retVal;
+            return new CTAttachment(Title) { _Properties = CloneProperties(), Side = Side };
         }
     }
 
@@ -396,9 +394,7 @@ namespace TalneRen.Cards
 
         public override ComponentTemplate NewFromThis()
         {
-            var retVal = new CTCheck(Title) { _Properties = CloneProperties(), Side = Side };
-
-            return retVal;
+            return new CTCheck(Title) { _Properties = CloneProperties(), Side = Side };
         }
     }
 
@@ -767,8 +763,7 @@ namespace TalneRen.Cards
 
         public override ComponentTemplate NewFromThis()
         {
-            var retVal = new CTDate(Title) { _Properties = CloneProperties(), Side = Side };
-            return retVal;
+            return new CTDate(Title) { _Properties = CloneProperties(), Side = Side };
         }
     }
 

@@ -76,9 +76,9 @@ namespace TalneRen.Cards
 			{
 				// Splits only at the first '/', because Base64 text can contain '/' too. This
 				// means a file name containing '/' does not survive a round trip.
-				var colonSplit = value.Split(new char[] { '/' }, 2);
+				var slashSplit = value.Split(new char[] { '/' }, 2);
 
-				if (colonSplit.Count() < 2)
+				if (slashSplit.Count() < 2)
 				{
 					this.FileName = null;
 					this.FileData = null;
@@ -87,8 +87,8 @@ namespace TalneRen.Cards
 
 				// Each setter below raises its own change event, so handlers can see the new name
 				// with the old data.
-				this.FileName = colonSplit[0];
-				this.FileData = Convert.FromBase64String(colonSplit[1]);
+				this.FileName = slashSplit[0];
+				this.FileData = Convert.FromBase64String(slashSplit[1]);
 			}
 		}
 

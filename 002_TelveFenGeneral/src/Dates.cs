@@ -25,8 +25,7 @@ namespace TelveFen.General
 
         public static DateTime FirstDayOfMonth(int year, int month)
         {
-            var date = new DateTime(year, month, 1);
-            return date;
+            return new DateTime(year, month, 1);
         }
 
         public static DateTime FirstDayOfMonth(DateTime dtOfMonth)
@@ -46,8 +45,7 @@ namespace TelveFen.General
         public static DateTime LastDayOfMonth(DateTime dtOfMonth)
         {
             DateTime nextmonth = dtOfMonth.AddMonths(1);
-            DateTime date = new DateTime(nextmonth.Year, nextmonth.Month, 1).AddDays(-1);
-            return date;
+            return new DateTime(nextmonth.Year, nextmonth.Month, 1).AddDays(-1);
         }
 
         public static DateTime GreaterOf(DateTime A, DateTime B)

@@ -9,12 +9,12 @@ namespace TelveFen.General
 
         Dictionary<Location<X, Y>, V> LocationsToValues = new Dictionary<Location<X, Y>, V>();
 
-        class Location<T3, T4>
+        class Location<TX, TY>
         {
-            public T3 x;
-            public T4 y;
+            public TX x;
+            public TY y;
 
-            public Location(T3 p_x, T4 p_y)
+            public Location(TX p_x, TY p_y)
             {
                 x = p_x;
                 y = p_y;
@@ -30,7 +30,7 @@ namespace TelveFen.General
             {
                 // Assumes obj is a Location of the same types; any other object throws on the
                 // cast.
-                Location<T3, T4> casted = (Location<T3, T4>)obj;
+                Location<TX, TY> casted = (Location<TX, TY>)obj;
                 return (x.Equals(casted.x) && y.Equals(casted.y));
             }
         }

@@ -13,7 +13,7 @@ namespace TelveFen.General
         /// One shared generator; it is not synchronized, so concurrent calls from several threads
         /// need outside locking.
         /// </summary>
-        private static System.Random rr = new System.Random();
+        private static System.Random generator = new System.Random();
 
         /// <summary>
         /// Returns true/false.
@@ -21,7 +21,7 @@ namespace TelveFen.General
         /// <returns></returns>
         public static bool Get5050()
         {
-            return rr.Next(2) == 1;
+            return generator.Next(2) == 1;
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace TelveFen.General
         public static int BetweenInclusive(int min, int max)
         {
             // Adds one because Next treats max as exclusive; max equal to int.MaxValue overflows.
-            return rr.Next(min, max + 1);
+            return generator.Next(min, max + 1);
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace TelveFen.General
 
             double threshold = percent / 100f;
 
-            return rr.NextDouble() <= threshold;
+            return generator.NextDouble() <= threshold;
         }
 
         /// <summary>

@@ -37,8 +37,7 @@ namespace TelveFen.General
             tokenizer.AddWhitespaceDelimiters();
             tokenizer.AddDelimiter(";");
             tokenizer.AddDelimiter(",");
-            var arr = tokenizer.Tokenize(original);
-            return arr;
+            return tokenizer.Tokenize(original);
         }
     }
 }

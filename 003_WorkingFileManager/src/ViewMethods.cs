@@ -111,16 +111,16 @@ namespace WorkingFileManager
         public static void HandleSaveFileMessage(SaveAsMessageParameters saveParams, Window parentWindow)
         {
             // Save as never prompts about unsaved changes; it only picks a target path.
-            SaveFileDialog ofd = new SaveFileDialog();
+            SaveFileDialog sfd = new SaveFileDialog();
             if (!string.IsNullOrEmpty(saveParams.InitialDirectory))
             {
-                ofd.InitialDirectory = saveParams.InitialDirectory;
+                sfd.InitialDirectory = saveParams.InitialDirectory;
             }
-            ofd.Filter = saveParams.Filter;
+            sfd.Filter = saveParams.Filter;
 
-            if (ofd.ShowDialog(parentWindow).Value)
+            if (sfd.ShowDialog(parentWindow).Value)
             {
-                saveParams.FileSaveCallBack(ofd.FileName);
+                saveParams.FileSaveCallBack(sfd.FileName);
             }
         }
 
